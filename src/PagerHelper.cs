@@ -1,0 +1,12 @@
+namespace WebControls
+{
+	/// <summary>
+	/// Declares no members; only a parameterless constructor, which does nothing.
+	/// </summary>
+	public class PagerHelper
+	{
+		public PagerHelper()
+		{
+		}
+	}
+}
