@@ -45,7 +45,8 @@ namespace WebControls
         {
             // The value is read from the query string once, cached in ViewState, and reused on
             // later reads and postbacks. A missing or non-numeric parameter gives 1. A parsed
-            // value is stored as-is, with no range check.
+            // value below 1 gives 1, and one past the last page gives the last page when
+            // RecordCount is already set.
             get
             {
                 //获得得到的页码
@@ -54,7 +55,7 @@ namespace WebControls
                     int currentPage;
                     if (int.TryParse(HttpContext.Current.Request.QueryString[PageParamName],out currentPage))
                     {
-                        ViewState["CurrentPage"] = currentPage;
+                        ViewState["CurrentPage"] = Math.Max(1, PageCount > 0 ? Math.Min(currentPage, PageCount) : currentPage);
                     }
                     else
                     {

@@ -83,11 +83,20 @@ namespace WebControls.Tests
         }
 
         [Fact]
-        public void NonNumericPageParameterGivesPageOne()
+        public void NonNumericOrOutOfRangePageParameterGivesAPageInRange()
         {
             string html = Render("/list.aspx?CurrentPage=x", FortyTwoRecords);
             Assert.Contains("第&nbsp;1&nbsp;/&nbsp;9&nbsp;页", html);
             Assert.Contains("<a class=\"\">首页</a>", html);
+
+            string negative = Render("/list.aspx?CurrentPage=-3", FortyTwoRecords);
+            Assert.Contains("第&nbsp;1&nbsp;/&nbsp;9&nbsp;页", negative);
+            Assert.Contains("<a class=\"\" href=\"/list.aspx?CurrentPage=2\">下一页</a>", negative);
+
+            string pastTheEnd = Render("/list.aspx?CurrentPage=99", FortyTwoRecords);
+            Assert.Contains("第&nbsp;9&nbsp;/&nbsp;9&nbsp;页", pastTheEnd);
+            Assert.Contains("<a class=\"\" href=\"/list.aspx?CurrentPage=8\">上一页</a>", pastTheEnd);
+            Assert.Contains("<option value=\"9\" selected=\"true\">9</option>", pastTheEnd);
         }
 
         [Fact]
