@@ -77,7 +77,7 @@ namespace WebControls
             // When nothing is assigned, the Chinese default is translated into Language on every
             // read. Language must therefore be set before this getter runs, which GetHTML does
             // first.
-            get { return (ViewState["FirstPageText"] == null) ? "" + Translator.TranslateChineseToOther("首页", "zh-CN", Language) + "" : (string)ViewState["FirstPageText"]; }
+            get { return (ViewState["FirstPageText"] == null) ? Translator.TranslateChineseToOther("首页", "zh-CN", Language) : (string)ViewState["FirstPageText"]; }
             set { ViewState["FirstPageText"] = value; }
         }
 
@@ -98,7 +98,7 @@ namespace WebControls
         [Category("Navigation")]
         public string LastPageText
         {
-            get { return (ViewState["LastPageText"] == null) ? "" + Translator.TranslateChineseToOther("末页", "zh-CN", Language) + "" : (string)ViewState["LastPageText"]; }
+            get { return (ViewState["LastPageText"] == null) ? Translator.TranslateChineseToOther("末页", "zh-CN", Language) : (string)ViewState["LastPageText"]; }
             set { ViewState["LastPageText"] = value; }
         }
 
@@ -110,7 +110,7 @@ namespace WebControls
         public string NextPageText
         {
             get
-            { return (ViewState["NextPageText"] == null) ? "" + Translator.TranslateChineseToOther("下一页", "zh-CN", Language) + "" : (string)ViewState["NextPageText"]; }
+            { return (ViewState["NextPageText"] == null) ? Translator.TranslateChineseToOther("下一页", "zh-CN", Language) : (string)ViewState["NextPageText"]; }
             set { ViewState["NextPageText"] = value; }
         }
 
@@ -170,7 +170,7 @@ namespace WebControls
         [Category("Navigation")]
         public string PrePageText
         {
-            get { return (ViewState["PrePageText"] == null) ? "" + Translator.TranslateChineseToOther("上一页", "zh-CN", Language) + "" : (string)ViewState["PrePageText"]; }
+            get { return (ViewState["PrePageText"] == null) ? Translator.TranslateChineseToOther("上一页", "zh-CN", Language) : (string)ViewState["PrePageText"]; }
             set { ViewState["PrePageText"] = value; }
         }
 
@@ -263,7 +263,7 @@ namespace WebControls
             writer.WriteFullBeginTag("span");            
             // The format string passes through Write's format overload, so the translated words
             // must not contain braces.
-            writer.Write("&nbsp;" + Translator.TranslateChineseToOther("共", "zh-CN", Language) + "&nbsp;{0}&nbsp;" + Translator.TranslateChineseToOther("条数据", "zh-CN", Language) + "", RecordCount);
+            writer.Write("&nbsp;" + Translator.TranslateChineseToOther("共", "zh-CN", Language) + "&nbsp;{0}&nbsp;" + Translator.TranslateChineseToOther("条数据", "zh-CN", Language), RecordCount);
             writer.WriteEndTag("span");
             writer.WriteEndTag("td");
             //第二个单元格（居中）
@@ -324,7 +324,7 @@ namespace WebControls
             writer.Write('>');
             writer.Write(LastPageText);
             writer.WriteEndTag("a");
-            writer.Write("&nbsp;&nbsp;" + Translator.TranslateChineseToOther("转到", "zh-CN", Language) + "");
+            writer.Write("&nbsp;&nbsp;" + Translator.TranslateChineseToOther("转到", "zh-CN", Language));
             writer.WriteBeginTag("select");
             // The selected page number is appended to links[4], which ends in "PageParamName=".
             // The URL is escaped for a single-quoted script string, and the attribute is then
@@ -362,7 +362,7 @@ namespace WebControls
             writer.Write('>');            
             // Shows, for example, "3 / 7". With no records it shows "0 / 0", because GetPagerLinks
             // has already set CurrentPage to 0.
-            writer.Write("" + Translator.TranslateChineseToOther("第", "zh-CN", Language) + "&nbsp;{0}&nbsp;/&nbsp;{1}&nbsp;" + Translator.TranslateChineseToOther("页", "zh-CN", Language) + "&nbsp;", CurrentPage, PageCount);
+            writer.Write(Translator.TranslateChineseToOther("第", "zh-CN", Language) + "&nbsp;{0}&nbsp;/&nbsp;{1}&nbsp;" + Translator.TranslateChineseToOther("页", "zh-CN", Language) + "&nbsp;", CurrentPage, PageCount);
             writer.WriteEndTag("td");
             //结束行
             writer.WriteEndTag("tr");
